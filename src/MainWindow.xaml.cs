@@ -242,9 +242,8 @@ namespace AeroCalc
                         // chained step applies.
                         _operant = _prevoper;
                         if (_calcuclicked) _lastnum = tb1.Text;
-                        // After a square root, the first operand is taken again from the display
-                        // because the root replaced the value typed earlier.
-                        if (_sqrtclicked || _firstnum == "") _firstnum = tb1.Text;
+                        // With no first operand yet, the display becomes the first operand.
+                        if (_firstnum == "") _firstnum = tb1.Text;
                         if (tb2.Text == "0") tb2.Text = "";
                         if (!_operclicked)
                         {
@@ -321,6 +320,9 @@ namespace AeroCalc
                             System.Media.SystemSounds.Beep.Play();
                             MessageBox.Show("Error Report: " + ex.Message);
                         }
+                        // The function's result stands for the operand it replaced on the display.
+                        if (!_operactive) _firstnum = tb1.Text;
+                        else _lastnum = tb1.Text;
                         _sqrtclicked = true;
                         _negateclicked = _calcuclicked = _operclicked = _numclicked = _percentclicked = _reciclicked = false;
                         break;
@@ -342,6 +344,8 @@ namespace AeroCalc
                             System.Media.SystemSounds.Beep.Play();
                             MessageBox.Show("Error Report: " + ex.Message);
                         }
+                        if (!_operactive) _firstnum = tb1.Text;
+                        else _lastnum = tb1.Text;
                         _reciclicked = true;
                         _negateclicked = _calcuclicked = _operclicked = _numclicked = _percentclicked = _sqrtclicked = false;
                         break;
@@ -357,6 +361,8 @@ namespace AeroCalc
                                 System.Media.SystemSounds.Beep.Play();
                                 MessageBox.Show("Error Report: " + ex.Message);
                             }
+                            if (!_operactive) _firstnum = tb1.Text;
+                            else _lastnum = tb1.Text;
                             // A repeated percent or function replaces the last value after the
                             // operator in the history instead of adding another.
                             if (_percentclicked || _reciclicked || _sqrtclicked) { tb2.Text = tb2.Text.Remove(tb2.Text.LastIndexOf(_oper) + 1); tb2.Text = tb2.Text.Insert(tb2.Text.LastIndexOf(_oper) + 1, " " + tb1.Text); }
@@ -388,7 +394,7 @@ namespace AeroCalc
                 // These three flags live only until the next key, so any other key clears them
                 // here.
                 if (s != "±") _negateclicked = false;
-                if (s != "√") _sqrtclicked = false;
+                if (s != "√" && s != "@") _sqrtclicked = false;
                 if (s != "%") _percentclicked = false;
             }
         }
@@ -432,9 +438,9 @@ namespace AeroCalc
                         _result = Convert.ToDouble(_firstnum) - Convert.ToDouble(_lastnum);
                         break;
                     case "/":
-                        // The check is on the display text, so only a literal "0" divisor is
+                        // The check is on the divisor's text, so only a literal "0" divisor is
                         // stopped before dividing.
-                        if (tb1.Text == "0")
+                        if (_lastnum == "0")
                         {
                             System.Media.SystemSounds.Beep.Play();
                             tb1.Text = "Cannot divide by zero!";
@@ -749,11 +755,10 @@ namespace AeroCalc
             else if (tb1.Text.Length > 16) tb1.FontSize = 16;
             else tb1.FontSize = 24;
             tb4.Text = (tb2.Text.Length > 25) ? " «" : "";
-            long l;
-            // A display that is neither a whole number nor holds a comma is treated as an error
-            // text. It gets a small font and blocks further input until C or CE.
-            bool isNumeric = long.TryParse(tb1.Text, out l);
-            if (tb1.Text.Contains(",")) isNumeric = true;
+            double d;
+            // A display that is not a finite number, such as NaN, Infinity or a message, is
+            // treated as an error text. It gets a small font and blocks further input until C or CE.
+            bool isNumeric = double.TryParse(tb1.Text, out d) && !double.IsNaN(d) && !double.IsInfinity(d);
             if (!isNumeric)
             {
                 tb1.FontSize = 12;
