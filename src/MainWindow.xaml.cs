@@ -690,7 +690,7 @@ namespace AeroCalc
 
                 // Only digits and commas are kept from pasted text; signs, dots and spaces are
                 // dropped. Extra commas after the first are removed before parsing: "1,2,3"
-                // becomes "1,23", with a beep.
+                // becomes "1,23", with a beep. Commas with no digit paste nothing.
                 if ((ch >= '0' && ch <= '9') || ch == ',')
                 {
                     sb.Append(ch);
@@ -699,6 +699,7 @@ namespace AeroCalc
             }
             if (dot > 1) System.Media.SystemSounds.Beep.Play();
             string str = sb.ToString();
+            if (str.Replace(",", "") == "") str = "";
             if (str.Contains(","))
                 tb1.Text = double.Parse(str.Remove(str.IndexOf(",") + 1) + str.Substring(str.IndexOf(",") + 1).Replace(",", "")).ToString();
             else if (str != "")
