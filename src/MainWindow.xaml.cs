@@ -83,7 +83,7 @@ namespace AeroCalc
             System.Windows.Interop.HwndSource mainWindowSrc = System.Windows.Interop.HwndSource.FromHwnd(mainWindowPtr);
             // The hook needs the window handle, which exists only once the window has loaded, so
             // it is added here and not in the constructor.
-            mainWindowSrc.AddHook(new System.Windows.Interop.HwndSourceHook(WndProc));
+            mainWindowSrc.AddHook(WndProc);
             try
             {
                 GlassHelper.ExtendGlass(this, -1, -1, -1, -1);
@@ -157,7 +157,7 @@ namespace AeroCalc
             if (Keyboard.Modifiers == ModifierKeys.Control && eKey.Key == Key.L)
                 Memory("MC");
             if (Keyboard.Modifiers == ModifierKeys.Control && eKey.Key == Key.C)
-                Clipboard.SetData(DataFormats.Text, (Object)tb1.Text);
+                Clipboard.SetData(DataFormats.Text, tb1.Text);
             if (Keyboard.Modifiers == ModifierKeys.Control && eKey.Key == Key.V)
                 OnPaste();
         }
@@ -667,8 +667,7 @@ namespace AeroCalc
         #region CopyPaste
         private void Copy(object sender, RoutedEventArgs e)
         {
-            var value = tb1.Text;
-            Clipboard.SetData(DataFormats.Text, (Object)value);
+            Clipboard.SetData(DataFormats.Text, tb1.Text);
         }
 
         private void Paste(object sender, RoutedEventArgs e)
@@ -678,8 +677,7 @@ namespace AeroCalc
 
         private void OnPaste()
         {
-            var isText = Clipboard.ContainsText();
-            if (!isText)
+            if (!Clipboard.ContainsText())
                 return;
             var value = Clipboard.GetText();
 
@@ -713,9 +711,8 @@ namespace AeroCalc
 
         private void MenuItemPasteLoaded(object sender, RoutedEventArgs e)
         {
-            var isText = Clipboard.ContainsText();
             // This is checked only when the menu item loads, so the enabled state can be stale.
-            MenuItemPaste.IsEnabled = isText;
+            MenuItemPaste.IsEnabled = Clipboard.ContainsText();
         }
         #endregion
         #region GlassyMenuItems
