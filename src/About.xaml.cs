@@ -27,7 +27,7 @@ namespace AeroCalc
 
             // Insert code required on object creation below this point.
 
-            MouseLeftButtonDown += (e, k) => DragMove();
+            MouseLeftButtonDown += (sender, e) => DragMove();
         }
 
         IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)

@@ -37,7 +37,7 @@ namespace AeroCalc
         private bool _sqrtclicked = false;
         private bool _negateclicked = false;
         private bool _memclicked = false;
-        private bool _eKey = false;
+        private bool _backclicked = false;
         private const int WM_DWMCOMPOSITIONCHANGED = 798;
         #endregion
 
@@ -49,7 +49,7 @@ namespace AeroCalc
 
             // Dragging anywhere on the window that does not handle the mouse itself moves the
             // window.
-            MouseLeftButtonDown += (e, k) => { DragMove(); };
+            MouseLeftButtonDown += (sender, e) => { DragMove(); };
         }
         #region Glass_Initialize
         // Check if Aero is active
@@ -116,9 +116,9 @@ namespace AeroCalc
 
         // Keyboard click methods
 
-        private void KeyClick(object sender, KeyEventArgs eKey)
+        private void KeyClick(object sender, KeyEventArgs e)
         {
-            switch (eKey.Key)
+            switch (e.Key)
             {
                 case Key.Escape:
                     OnClearClick("C");
@@ -133,7 +133,7 @@ namespace AeroCalc
                     CheckLenght();
                     // Backspace also raises a TextInput event, and this flag makes the next text
                     // handler skip it so it is not used twice.
-                    _eKey = true;
+                    _backclicked = true;
                     break;
                 case Key.Return:
                     ClickSwitch("=");
@@ -146,29 +146,29 @@ namespace AeroCalc
             }
             // Ctrl shortcuts are checked after the switch; the exact Control match means
             // Ctrl+Shift combinations do nothing.
-            if (Keyboard.Modifiers == ModifierKeys.Control && eKey.Key == Key.Q)
+            if (Keyboard.Modifiers == ModifierKeys.Control && e.Key == Key.Q)
                 Memory("M-");
-            if (Keyboard.Modifiers == ModifierKeys.Control && eKey.Key == Key.P)
+            if (Keyboard.Modifiers == ModifierKeys.Control && e.Key == Key.P)
                 Memory("M+");
-            if (Keyboard.Modifiers == ModifierKeys.Control && eKey.Key == Key.M)
+            if (Keyboard.Modifiers == ModifierKeys.Control && e.Key == Key.M)
                 Memory("MS");
-            if (Keyboard.Modifiers == ModifierKeys.Control && eKey.Key == Key.R)
+            if (Keyboard.Modifiers == ModifierKeys.Control && e.Key == Key.R)
                 Memory("MR");
-            if (Keyboard.Modifiers == ModifierKeys.Control && eKey.Key == Key.L)
+            if (Keyboard.Modifiers == ModifierKeys.Control && e.Key == Key.L)
                 Memory("MC");
-            if (Keyboard.Modifiers == ModifierKeys.Control && eKey.Key == Key.C)
+            if (Keyboard.Modifiers == ModifierKeys.Control && e.Key == Key.C)
                 Clipboard.SetData(DataFormats.Text, tb1.Text);
-            if (Keyboard.Modifiers == ModifierKeys.Control && eKey.Key == Key.V)
+            if (Keyboard.Modifiers == ModifierKeys.Control && e.Key == Key.V)
                 OnPaste();
         }
         private void KeyClick(object sender, TextCompositionEventArgs e)
         {
-            if (!_eKey)
+            if (!_backclicked)
             {
                 ClickSwitch(e.Text);
                 CheckLenght();
             }
-            _eKey = false;
+            _backclicked = false;
         }
 
 
@@ -661,7 +661,7 @@ namespace AeroCalc
             if (_lastnum.EndsWith(",")) _lastnum = _lastnum.Remove(_lastnum.Length - 1, 1);
         }
         #endregion
-        #region Empty_Code
+        #region Menu_And_Display_Methods
 
         // Methods to disable an enable the copy paste button in menu
         #region CopyPaste
